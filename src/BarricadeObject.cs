@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+public class BarricadeObject : MonoBehaviour
+{
+    private static readonly int IsOpen = Animator.StringToHash("isOpen");
+
+    [SerializeField]
+    private Animator animator;
+
+    [SerializeField]
+    private BoxCollider2D boxCollider;
+
+    [SerializeField]
+    private NavMeshObstacle navMeshObstacle;
+    
+    /// <summary>
+    /// The argument, not the method, decides the state; animator, collider and obstacle always get
+    /// the same value.
+    /// </summary>
+    public void Open(bool isOpen)
+    {
+        animator.SetBool(IsOpen, isOpen);
+        boxCollider.enabled = isOpen;
+        // The NavMeshObstacle is switched with the collider so pathing follows the same flag.
+        navMeshObstacle.enabled = isOpen;
+    }
+
+    /// <summary>
+    /// Same body as Open; the passed flag alone decides the result.
+    /// </summary>
+    public void Close(bool isOpen)
+    {
+        animator.SetBool(IsOpen, isOpen);
+        boxCollider.enabled = isOpen;
+        navMeshObstacle.enabled = isOpen;
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Trigger zone that shows the journey panel while the player is inside it. Colliders without
+/// PlayerInstance are ignored.
+/// </summary>
+public class Journey : MonoBehaviour
+{
+    [SerializeField] private JourneyType journeyType;
+
+    [SerializeField]private JourneyPanel journeyPanel;
+
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        if(col.TryGetComponent(out PlayerInstance _))
+        {
+            journeyPanel.OpenPanel(journeyType);
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D other)
+    {
+        if(other.TryGetComponent(out PlayerInstance _))
+        {
+            journeyPanel.ClosePanel();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using Assets.Scripts.System;
+using System.Collections.Generic;
+using UnityEngine;
+using static Assets.Scripts.System.Enum;
+
+public class RoyalGuardDealerVillage : DialogueVillage
+{
+   /// <summary>
+   /// Pays coins for every completed quest and then drops those quests from the list.
+   /// </summary>
+   public void HandOverQuests()
+    {
+        PlayerQuest playerQuest = PlayerInstance.Instance.PlayerQuest;
+        List<Quest>  questsToComplete = new();
+        foreach (var quest in playerQuest.Quests)
+        {
+            if(quest.questProgressType ==  QuestProgressType.Completed)
+            {
+                PlayerInstance.Instance.PlayerInventoryNew.AddCoin(quest.rewardCoins);
+                questsToComplete.Add(quest);
+            }
+        }
+
+        // Removal happens in a second pass, so the quest list is not changed while it is being
+        // enumerated.
+        foreach(var quest in questsToComplete)
+        {
+            playerQuest.Quests.Remove(quest);
+        }
+    }
+}
