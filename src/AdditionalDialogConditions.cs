@@ -1,3 +1,4 @@
+using UI.Village.Npc;
 using UnityEngine;
 
 /// <summary>

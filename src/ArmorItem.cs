@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Assets.Scripts.System.Enum;
 
 /// <summary>
 /// Armor asset created from the editor menu. Its stats are read-only at runtime through the

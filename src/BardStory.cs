@@ -9,6 +9,6 @@ public class BardStory : MonoBehaviour
     {
         // Stage is set before the quest mark so the mark belongs to the new stage.
         gameSetting.SetNpcStageToVillage(VillagerType.Bard, NPCStage.BardFindMuse);
-        gameSetting.UpdateVillageQuestStageByVillagerType(VillagerType.Bard, Enum.QuestMarkEnum.QuestWaiting);
+        gameSetting.UpdateVillageQuestStageByVillagerType(VillagerType.Bard, QuestMarkEnum.QuestWaiting);
     }
 }

@@ -1,4 +1,3 @@
-using BuffSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,13 +60,13 @@ public class BuffView : MonoBehaviour
         switch (Buff.DurationType)
         {
             case Enum.DurationTypeEnum.Nothing:
-                return;
+                goto case Enum.DurationTypeEnum.Refresh;
             case Enum.DurationTypeEnum.Stacked:
                 // Stacked adds time to both values, e.g. 5 s left of 10 plus 10 gives 15 of 20.
                 totalDuration += buff.Duration;
                 duration += buff.Duration;
                 return;
-            // Refresh restarts the timer at the full duration.
+            // Refresh (and Nothing with no time left) restarts the timer at the full duration.
             case Enum.DurationTypeEnum.Refresh:
                 totalDuration = buff.Duration;
                 duration = buff.Duration;

@@ -94,12 +94,9 @@ public class BuffableEntity : MonoBehaviour
                 continue;
             }
 
-            // timedBuff carries the saved duration and goes to the indicator; AddBuff gets a
-            // separate new instance.
             var timedBuff = savedBuff.InitializeBuff(gameObject);
             timedBuff.RemainingDuration = buffData.duration;
-            AddBuff(savedBuff.InitializeBuff(gameObject));
-            buffIndicator.AddBuff(timedBuff);
+            AddBuff(timedBuff);
         }
     }
 }

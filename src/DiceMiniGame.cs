@@ -75,11 +75,10 @@ public class DiceMiniGame : AbstractCasino
 
         for (var i = 0; i < 2; i++)
         {
-            // Upper bound is exclusive, so the bandit rolls 2 to 5 per die and the player 1 to 5;
-            // face 6 is never rolled.
-            var nextInt = Random.Range(2, 6);
+            // Upper bound is exclusive, so the bandit rolls 2 to 6 per die and the player 1 to 6.
+            var nextInt = Random.Range(2, 7);
             _scoreEnemy += nextInt;
-            // Face value n uses sprite n-1, so the array needs at least five sprites.
+            // Face value n uses sprite n-1, so the array needs at least six sprites.
             enemyDice[i].sprite = dice[nextInt - 1];
         }
 
@@ -104,7 +103,7 @@ public class DiceMiniGame : AbstractCasino
     {
         for (var i = 0; i < 2; i++)
         {
-            var nextInt = Random.Range(1, 6);
+            var nextInt = Random.Range(1, 7);
             _scorePlayer += nextInt;
             playerDice[i].sprite = dice[nextInt - 1];
         }

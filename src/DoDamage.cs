@@ -5,6 +5,10 @@ public enum AttackType
     none,
     melee,
     range,
+    Hand,
+    Sword,
+    Bow,
+    Magic,
 }
 
 /// <summary>

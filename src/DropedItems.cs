@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pickup. Coin adds coins and then hides the object. Exp only hides it.
+/// Pickup. Coin adds coins and Exp adds experience, and then each hides the object.
 /// </summary>
 public class DropedItems : Interactable.InteractableBase
 {
@@ -37,6 +37,9 @@ public class DropedItems : Interactable.InteractableBase
                 gameObject.SetActive(false);
                 break;
             case ItemDropType.Exp:
+                PlayerInstance.Instance.PlayerStats.TakeExperience(Exp);
+                gameObject.SetActive(false);
+                break;
             default:
                 gameObject.SetActive(false);
                 break;

@@ -277,6 +277,7 @@ public class EnemyCore : MonoBehaviour, IDamage, ISpeedBuff
          // limit, so unseen attackers are found sooner.
          viewRadius += 2;
       }
+      buffs?.ForEach(buffableEntity.AddBuff);
    }
 
    public void SetupSettings(float newViewRadius, LayerMask newObstacleMask, bool isNeedStartCoroutine)

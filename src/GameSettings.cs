@@ -7,7 +7,6 @@ using Enum;
 using Events.Event;
 using SaveSystem;
 using UI.Village;
-using UI.Village.NPCHelper;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -21,6 +20,7 @@ public enum GameStage
     FirstActEnd,
     SecondAct,
     ThirdAct,
+    Default,
 }
 
 /// <summary>

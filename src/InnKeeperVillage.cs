@@ -16,8 +16,9 @@ public class InnKeeperVillage : MonoBehaviour
         {
             if (quest.questProgressType != QuestProgressType.Completed) continue;
             
-            // Every completed quest pays its rewardCoins once before it is dropped from the list.
+            // Every completed quest pays its rewardCoins and rewardExp once before it is dropped.
             PlayerInstance.Instance.PlayerInventoryNew.AddCoin(quest.rewardCoins);
+            PlayerInstance.Instance.PlayerStats.TakeExperience(quest.rewardExp);
             questForCompleted.Add(quest);
         }
 

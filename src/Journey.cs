@@ -8,13 +8,11 @@ public class Journey : MonoBehaviour
 {
     [SerializeField] private JourneyType journeyType;
 
-    [SerializeField]private JourneyPanel journeyPanel;
-
     private void OnTriggerEnter2D(Collider2D col)
     {
         if(col.TryGetComponent(out PlayerInstance _))
         {
-            journeyPanel.OpenPanel(journeyType);
+            TravellingPanel.Show(Enum.TextEnum.ContinueJourney, journeyType);
         }
     }
 
@@ -22,7 +20,7 @@ public class Journey : MonoBehaviour
     {
         if(other.TryGetComponent(out PlayerInstance _))
         {
-            journeyPanel.ClosePanel();
+            TravellingPanel.No();
         }
     }
 }

@@ -1,4 +1,3 @@
-using Object;
 using UnityEngine;
 
 public class MageBlueVillager : MonoBehaviour

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using static Assets.Scripts.System.Enum;
+using Enum;
 /// <summary>
 /// Villager that gives the fireball book and then confirms the spell was learned. Both steps
 /// advance the mage quest through MageStory.

@@ -1,5 +1,3 @@
-using Enum = Assets.Scripts.System.Enum;
-using Assets.Scripts.System;
 using UnityEngine;
 
 public class MageStory : MonoBehaviour
@@ -12,7 +10,7 @@ public class MageStory : MonoBehaviour
     public void BookHasBeenIssued() 
     {
         gameSetting.SetNpcStageToVillage(VillagerType.MageRed, NPCStage.MageWait);
-        gameSetting.UpdateVillageQuestStageByVillagerType(VillagerType.MageRed, Enum.QuestMarkEnum.QuestWaiting);
+        gameSetting.UpdateVillageQuestStageByVillagerType(VillagerType.MageRed, QuestMarkEnum.QuestWaiting);
     }
 
     public void FireballWasLearned()
@@ -21,6 +19,6 @@ public class MageStory : MonoBehaviour
         gameSetting.CompletedTasks.Add(Enum.CompletedTaskEnum.HelloMagic);
 
         gameSetting.SetNpcStageToVillage(VillagerType.MageRed, NPCStage.Nofing);
-        gameSetting.UpdateVillageQuestStageByVillagerType(VillagerType.MageRed, Enum.QuestMarkEnum.QuestEmpty);
+        gameSetting.UpdateVillageQuestStageByVillagerType(VillagerType.MageRed, QuestMarkEnum.QuestEmpty);
     }
 }

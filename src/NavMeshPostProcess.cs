@@ -1,7 +1,6 @@
 using DevTool;
 using Edgar.Unity;
 using Events.Event;
-using Helpers.CoroutineHandler;
 using UnityEngine;
 using UnityEngine.AI;
 

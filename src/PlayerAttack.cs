@@ -3,7 +3,6 @@ using JetBrains.Annotations;
 using NewInventorySystem;
 using System.Collections.Generic;
 using UI;
-using UI.Inventory;
 using Events.Event;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using Enum;
 using JetBrains.Annotations;
 using System.Collections;
 using System.Collections.Generic;
-using UI.Inventory;
 using Events.Event;
 using UnityEngine;
 

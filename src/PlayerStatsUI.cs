@@ -225,7 +225,7 @@ public class PlayerStatsUI : MonoBehaviour
 
     private void UpdateStrengthInfo()
     {
-        meleeDamage.text = MakeBeautyString(playerStats.RangeDamage * 100, "%");
+        meleeDamage.text = MakeBeautyString(playerStats.MeleeDamage * 100, "%");
         physicsResistence.text = MakeBeautyString(playerStats.PhysicsResistence * 100f, "%");
     }
 

@@ -1,9 +1,8 @@
-using Assets.Scripts.System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using static Assets.Scripts.System.Enum;
-using static Interactable;
+using Enum;
+using Interactable;
 
 /// <summary>
 /// Quest board that fills each slot at random on load and shows a sprite for how full it is.

@@ -1,12 +1,10 @@
-using Assets.Scripts.System;
 using System.Collections.Generic;
 using UnityEngine;
-using static Assets.Scripts.System.Enum;
 
 public class RoyalGuardDealerVillage : DialogueVillage
 {
    /// <summary>
-   /// Pays coins for every completed quest and then drops those quests from the list.
+   /// Pays coins and experience for every completed quest, then drops those quests from the list.
    /// </summary>
    public void HandOverQuests()
     {
@@ -17,6 +15,7 @@ public class RoyalGuardDealerVillage : DialogueVillage
             if(quest.questProgressType ==  QuestProgressType.Completed)
             {
                 PlayerInstance.Instance.PlayerInventoryNew.AddCoin(quest.rewardCoins);
+                PlayerInstance.Instance.PlayerStats.TakeExperience(quest.rewardExp);
                 questsToComplete.Add(quest);
             }
         }

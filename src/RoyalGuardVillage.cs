@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.System;
 
 
 public class RoyalGuardVillage : MonoBehaviour

@@ -1,4 +1,3 @@
-using Assets.Scripts.System;
 using UnityEngine;
 
 

@@ -1,4 +1,3 @@
-using BuffSystem;
 using UnityEngine;
 
 /// <summary>
@@ -29,11 +28,11 @@ public class TimedPercentageDamageBuff : TimedBuff
         {
             return;
         }
-        // With IsMaxHealth true the base is current HP, otherwise total health; e.g. 200 × 0.05
+        // With IsMaxHealth true the base is total health, otherwise current HP; e.g. 200 × 0.05
         // rounds to 10.
         var damage = percentageDamage.IsMaxHealth
-            ? Mathf.Round(playerInstance.Unit.CurrentHp * percentageDamage.PercentDamage)
-            : Mathf.Round(playerInstance.PlayerStats.TotalHealth * percentageDamage.PercentDamage);
+            ? Mathf.Round(playerInstance.PlayerStats.TotalHealth * percentageDamage.PercentDamage)
+            : Mathf.Round(playerInstance.Unit.CurrentHp * percentageDamage.PercentDamage);
         playerInstance.PlayerDamage.Damage(damage, Enum.DamageTypeEnum.Magical);
 
     }

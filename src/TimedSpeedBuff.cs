@@ -1,4 +1,3 @@
-using BuffSystem;
 using System;
 using UnityEngine;
 

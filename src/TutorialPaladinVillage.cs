@@ -17,7 +17,7 @@ public class TutorialPaladinVillage : MonoBehaviour
     {
         // The hint stays for 5, the time argument of Open.
         PlayerModalInfo.Instance.Open("Найдите капитана и поговорите с ним", 5);
-        warriorCore.SetWarriorState(isWarrior: false);
+        warriorCore.SetWarriorState(isActive: false);
         navMeshHelper.Walk(PlayerInstance.Instance.transform);
     }
 

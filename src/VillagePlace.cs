@@ -29,6 +29,7 @@ public class VillagePlace : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        PlayerInstance.Instance?.SpawnAt(this);
     }
 
     /// <summary>

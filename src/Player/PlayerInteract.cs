@@ -1,6 +1,4 @@
 using Interactable;
-using Interfaces;
-using NPCsSystem;
 using UnityEngine;
 
 namespace Player

@@ -1,5 +1,4 @@
 using System.Collections;
-using Core.Scriptable;
 using Enum;
 using UnityEngine;
 

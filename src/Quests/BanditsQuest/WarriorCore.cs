@@ -453,9 +453,8 @@ namespace Quests.BanditsQuest
             AudioManager.Instance?.PlaySound3D(attackSoundType, transform.position);
 
             LookAt();
-            // Damage goes to the target's current position, while the aim point was stored when
-            // the attack started.
-            contextDoDamage.Damage(damage, attackPoint.transform, _target.position);
+            // Damage goes to the aim point stored when the attack started.
+            contextDoDamage.Damage(damage, attackPoint.transform, _cachedTarget ?? Vector2.zero);
 
             _cachedTarget = null;
         }

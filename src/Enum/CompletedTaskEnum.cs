@@ -1,0 +1,14 @@
+namespace Enum
+{
+    /// <summary>
+    /// Story task already finished.
+    /// </summary>
+    public enum CompletedTaskEnum
+    {
+        HelloMagic,
+        HelloFisher,
+        DefeatFirstPrisoner,
+        SaveBandits,
+        DefeatFirstActBoss,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Enum
+{
+    /// <summary>
+    /// Key of a travel prompt text.
+    /// </summary>
+    public enum TextEnum
+    {
+        ReturnToVillage,
+        ContinueJourney,
+    }
+}

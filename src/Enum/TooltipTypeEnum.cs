@@ -1,0 +1,12 @@
+namespace Enum
+{
+    /// <summary>
+    /// What a tooltip pointer shows.
+    /// </summary>
+    public enum TooltipTypeEnum
+    {
+        SimpleDescription,
+        InventoryItem,
+        Buff,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Enum
+{
+    /// <summary>
+    /// Weapon category of a hit.
+    /// </summary>
+    public enum WeaponTypeEnum
+    {
+        Empty,
+        Melee,
+        Sword,
+    }
+}

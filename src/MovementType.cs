@@ -1,0 +1,9 @@
+/// <summary>
+/// State of a LinearPath walker.
+/// </summary>
+public enum MovementType
+{
+    Idle,
+    Moveing,
+    Endpoint,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// State of a kill order: Progress while counting kills, then Completed.
+/// </summary>
+public enum QuestProgressType
+{
+    Progress,
+    Completed,
+}

@@ -1,0 +1,46 @@
+using Events.Event;
+using Quests.BanditsQuest;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace UI.Village.Npc
+{
+    /// <summary>
+    /// Villager that can join the player: its WarriorCore follows and fights for the leader. A
+    /// dismissed companion is destroyed at the next scene change.
+    /// </summary>
+    public abstract class CompanionAbstract : MonoBehaviour
+    {
+        [SerializeField] protected WarriorCore warriorCore;
+
+        [Header("Events")]
+        [SerializeField] protected VillagerTypeEvent onNewCompanionJoin;
+        [SerializeField] protected VillagerTypeEvent onNoLongerCompanion;
+
+        public WarriorCore WarriorCore => warriorCore;
+        public bool IsNeedDestroyAfterChangeScene { get; set; }
+
+        protected virtual void Start()
+        {
+            SceneManager.activeSceneChanged += OnActiveSceneChanged;
+        }
+
+        private void OnDestroy()
+        {
+            SceneManager.activeSceneChanged -= OnActiveSceneChanged;
+        }
+
+        /// <summary>
+        /// Only a companion kept by DontDestroyOnLoad lives to see this; it is removed once dismissed.
+        /// </summary>
+        private void OnActiveSceneChanged(Scene current, Scene next)
+        {
+            if (IsNeedDestroyAfterChangeScene)
+                Destroy(gameObject);
+        }
+
+        public abstract void SetPlayerAsLeader();
+
+        public abstract void UnsetPlayerAsLeader();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Gizmos (Unity engine, not rebuilt here): editor drawing, nothing is drawn.
+namespace UnityEngine
+{
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
+}
