@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Enum;
 using NewInventorySystem;
 using UnityEngine;
@@ -23,6 +25,12 @@ public class PlayerInventoryNew : MonoBehaviour
     public InventoryItem PrimarySlot => primarySlot;
     public InventoryItem SecondarySlot => secondarySlot;
     public int CurrentCoin => currentCoin;
+
+    /// <summary>
+    /// Bag, weapon and armor slots in a fixed order; the save writes and reads them in this order.
+    /// </summary>
+    public IEnumerable<InventoryItem> AllSlots => inventoryItems.Append(primarySlot).Append(secondarySlot)
+        .Concat(armorSlots.Select(armorSlot => armorSlot.GetComponent<InventoryItem>()));
 
     public void AddCoin(int coin)
     {

@@ -19,9 +19,6 @@ namespace SaveSystem
         /// </summary>
         private const int SaveVersion = 2;
 
-        [Header("Слоты сумки, брони и оружия")]
-        [SerializeField] private List<InventoryItem> inventoryItems = new List<InventoryItem>();
-
         [Tooltip("Спутники, которые следуют за игроком")]
         [SerializeField] private List<VillagerType> companions = new List<VillagerType>();
 
@@ -69,10 +66,11 @@ namespace SaveSystem
             player.PlayerQuest.LoadFromQuestsData(ES3.Load<List<QuestData>>(KeyDataEnum.QuestsDataKey));
             player.BuffableEntity.LoadFromBuffsData(ES3.Load<List<BuffData>>(KeyDataEnum.BuffsDataKey));
 
+            var slots = player.PlayerInventoryNew.AllSlots.ToList();
             var itemsData = ES3.Load<List<ItemData>>(KeyDataEnum.InventoryDataKey);
             for (var i = 0; i < itemsData.Count; i++)
             {
-                LoadSlot(inventoryItems[i], itemsData[i]);
+                LoadSlot(slots[i], itemsData[i]);
             }
 
             // The purse is set to the saved sum, whatever the hero started with.
@@ -103,7 +101,7 @@ namespace SaveSystem
             ES3.Save(KeyDataEnum.QuestsDataKey, player.PlayerQuest.MakeQuestsData());
             // Saving ends every buff, which is fine on quit.
             ES3.Save(KeyDataEnum.BuffsDataKey, player.BuffableEntity.MakeBuffsDataSave());
-            ES3.Save(KeyDataEnum.InventoryDataKey, inventoryItems.Select(slot => new ItemData
+            ES3.Save(KeyDataEnum.InventoryDataKey, player.PlayerInventoryNew.AllSlots.Select(slot => new ItemData
             {
                 guid = slot.Item != null ? slot.Item.GuidItem : null,
                 count = slot.Count,

@@ -20,9 +20,16 @@ namespace UI.Village.Npc
         public WarriorCore WarriorCore => warriorCore;
         public bool IsNeedDestroyAfterChangeScene { get; set; }
 
-        protected virtual void Start()
+        /// <summary>
+        /// Subscribed in Awake, so a subclass with its own Start (DwarfVillage) is covered too.
+        /// </summary>
+        private void Awake()
         {
             SceneManager.activeSceneChanged += OnActiveSceneChanged;
+        }
+
+        protected virtual void Start()
+        {
         }
 
         private void OnDestroy()
