@@ -87,6 +87,7 @@ Host.RegisterScene("Village", () =>
     shopSlot = Host.Child(shop, "ShopSlot", typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(InventoryItem), typeof(PointerClickShop)).GetComponent<InventoryItem>();
     World.Add<InventoryShop>(shop, ("shopItems", new[] { World.Wire(shopSlot.gameObject).GetComponent<InventoryItem>() }));
     shopSlot.Item = potion;
+    shopSlot.Count = 1;
     shop.SetActive(false);
     World.Add<MerchantInteract>(trader).shop = shop.GetComponent<InventoryShop>();
 });
