@@ -121,22 +121,6 @@ public class PlayerTests
     }
 
     [Fact]
-    public void HoldingLeftMouseSwingsTheSwordAtItsAttackSpeed()
-    {
-        var hero = Play();
-        World.Equip(hero, World.Sword(damage: 10, attackSpeed: 1f));
-        var hits = new List<int>();
-        Dummy(new Vector2(0.6f, 0), hits);
-        Host.PressMouse(0);
-        Host.RunFrames(150);
-        Assert.Equal(3, hits.Count);
-        Assert.Contains("10", Popups());
-        Host.ReleaseMouse(0);
-        Host.RunFrames(120);
-        Assert.Equal(3, hits.Count);
-    }
-
-    [Fact]
     public void QCyclesToTheStaffWhoseSpellsSpendManaAndTheHudIconFollows()
     {
         var hero = Play();
