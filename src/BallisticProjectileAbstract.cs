@@ -60,6 +60,7 @@ public abstract class BallisticProjectileAbstract : MonoBehaviour
     public void Restore()
     {
         transform.position = startPos;
+        time = 0;
         isEnd = false;
     }
 }

@@ -15,15 +15,15 @@ public class BarricadeObject : MonoBehaviour
     private NavMeshObstacle navMeshObstacle;
     
     /// <summary>
-    /// The argument, not the method, decides the state; animator, collider and obstacle always get
-    /// the same value.
+    /// The argument, not the method, decides the state; collider and obstacle block only while the
+    /// barricade is closed.
     /// </summary>
     public void Open(bool isOpen)
     {
         animator.SetBool(IsOpen, isOpen);
-        boxCollider.enabled = isOpen;
+        boxCollider.enabled = !isOpen;
         // The NavMeshObstacle is switched with the collider so pathing follows the same flag.
-        navMeshObstacle.enabled = isOpen;
+        navMeshObstacle.enabled = !isOpen;
     }
 
     /// <summary>
@@ -32,7 +32,7 @@ public class BarricadeObject : MonoBehaviour
     public void Close(bool isOpen)
     {
         animator.SetBool(IsOpen, isOpen);
-        boxCollider.enabled = isOpen;
-        navMeshObstacle.enabled = isOpen;
+        boxCollider.enabled = !isOpen;
+        navMeshObstacle.enabled = !isOpen;
     }
 }

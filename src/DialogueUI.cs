@@ -40,9 +40,9 @@ public class DialogueUI : MonoBehaviour
         onOpenDialogueBox.Raise();
 
         dialogueBox.SetActive(true);
-        StartCoroutine(StepThroughDialogue(dialogueObject));
-
+        // Locked before the dialogue starts, since a dialogue with nothing to show closes at once.
         lockVillager = dialogueObject.VillagerType;
+        StartCoroutine(StepThroughDialogue(dialogueObject));
     }
 
     public void AddResponseEvents(Dictionary<string,ResponseEvent[] > responseEvents)

@@ -154,6 +154,8 @@ public class DraggableItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         inventoryItem.Item = savedInventoryItem;
         inventoryItem.Count = savedInventoryItemCount;
         inventoryItem.Draw();
+        // Restored once, so a later drag from this slot cannot bring the item back again.
+        RemoveSavedItem();
     }
 
     public void SwapItem(ItemAbstractObject swapItem, int count)

@@ -152,7 +152,8 @@ public class DwarfGrenadierController : MonoBehaviour, IDamage, ISpeedBuff
     {
         if (isWarrior == false) return;
         
-        StopCoroutine(npcWorkUpdateCoroutine);
+        // Every routine stops, including a throw or a flight the work loop is waiting on.
+        StopAllCoroutines();
         speechBubbleDialogue.Talk(LifeLocalization.GetTranslationText("Я проиграл..?"));
 
         onBossDefeated.Raise();
@@ -403,9 +404,9 @@ public class DwarfGrenadierController : MonoBehaviour, IDamage, ISpeedBuff
         animator.SetFloat(AnimatorWalk, 1f);
         navMeshAgent.SetDestination(point);
 
-        // The loop waits until the boss is within 0.1 units of the point; if the agent cannot
-        // reach it, the coroutine keeps running and the boss does nothing else.
-        while (Vector2.Distance(transform.position, point) > 0.1f)
+        // The loop waits until the agent has stopped at the end of its path (within its stopping
+        // distance plus 0.1 units), so an unreachable point ends the walk where the path ends.
+        while (navMeshAgent.pathPending || navMeshAgent.remainingDistance > navMeshAgent.stoppingDistance + 0.1f)
         {
             _directionToMove = (point - (Vector2)transform.position).normalized;
             spriteRenderer.flipX = _directionToMove.x < 0;

@@ -126,9 +126,9 @@ public class EnemyCore : MonoBehaviour, IDamage, ISpeedBuff
          // attack back by 0.9 seconds.
          if (specialAttack != null && distanceToTarget <= distanceAbility && specialAttack.IsReadyAttack())
          {
-            // The delay is added to the existing time, so repeated abilities stack onto the
-            // pending attack time.
-            _nextFire += 0.9f; 
+            // The delay counts from now or from the pending attack time, whichever is later, so
+            // repeated abilities stack onto it and a long-past attack time still gives the delay.
+            _nextFire = Mathf.Max(_nextFire, Time.time) + 0.9f; 
             specialAttack.Ability(_target.position);
 
             return;
@@ -170,7 +170,7 @@ public class EnemyCore : MonoBehaviour, IDamage, ISpeedBuff
       // Random.Range with int arguments gives whole seconds, 5 to 14 before the first patrol and
       // 50 to 119 between patrols.
       yield return new WaitForSeconds(Random.Range(5, 15));
-      while (true)
+      while (!_isDead)
       {
          if(PatrolPointsHolder.Instance.IsCanPatrol() == false) yield break;
          
@@ -215,9 +215,10 @@ public class EnemyCore : MonoBehaviour, IDamage, ISpeedBuff
       {
          var target = t.transform;
          var dirToTarget = (target.transform.position - transform.position).normalized;
-         // Only targets within half of viewAngle on either side of the forward direction count,
-         // and targets behind an obstacle are skipped.
-         if (Vector3.Angle(transform.forward, dirToTarget) < viewAngle / 2)
+         // Only targets within half of viewAngle on either side of the direction the enemy last
+         // walked count (any direction while it has not walked), and targets behind an obstacle
+         // are skipped.
+         if (Vector3.Angle(enemyMovement.Direction, dirToTarget) <= viewAngle / 2)
          {
             float distToTarget = Vector3.Distance(transform.position, target.transform.position);
             //сохраняем все видимые цели в массив
@@ -268,7 +269,7 @@ public class EnemyCore : MonoBehaviour, IDamage, ISpeedBuff
       if ((int)weaponType == (int)WeaponTypeEnum.Melee)
       {
          animator.SetTrigger(Hurt);
-         _nextFire += 0.15f;
+         _nextFire = Mathf.Max(_nextFire, Time.time) + 0.15f;
       }
 
       if (_target == null)
@@ -329,6 +330,11 @@ public class EnemyCore : MonoBehaviour, IDamage, ISpeedBuff
       _collider2D.enabled = false;
       animator.SetBool(DeadAnimation, true);
       gameObject.layer = LayerMask.NameToLayer("EnemyDead");
+      // The patrol point is given back at once; the patrol loop ends on its next pass.
+      if (guidPatrolPosition != null)
+      {
+         PatrolPointsHolder.Instance.ReleasePosition(guidPatrolPosition);
+      }
    }
 
    private void OnBecameVisible()

@@ -23,6 +23,11 @@ public class EnemyMovement : MonoBehaviour
         set => _startPosition = value;
     }
 
+    /// <summary>
+    /// Direction of the last move, zero until the enemy has somewhere to go.
+    /// </summary>
+    public Vector2 Direction => dir;
+
     private void Start()
     {
         _startPosition = transform.position;
@@ -49,9 +54,9 @@ public class EnemyMovement : MonoBehaviour
         // isInverse is for sprites drawn facing the other way, so the flip test is reversed.
         _spriteRenderer.flipX = isInverse ? dir.x < 0 : dir.x > 0;
         
-        // The normalized direction has a squared length of 1 while moving and 0 once the enemy
-        // stands on its destination, so the walk animation stops there.
-        _enemyAnimator.SetFloat(Walk, dir.sqrMagnitude);
+        // The walk animation plays while the agent is farther from its destination than its
+        // stopping distance, so it stops once the agent halts there.
+        _enemyAnimator.SetFloat(Walk, _navMeshAgent.remainingDistance > _navMeshAgent.stoppingDistance ? dir.sqrMagnitude : 0);
     }
     
     /// <summary>

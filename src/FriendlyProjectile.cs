@@ -28,7 +28,7 @@ public class FriendlyProjectile : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D col)
     {
-        // Any trigger contact disables the projectile, including colliders without IDamage.
+        // Any trigger contact destroys the projectile, including colliders without IDamage.
         if (col.gameObject.TryGetComponent(out IDamage damage))
         {
             // Without buffs the shorter overload is used. Otherwise each buff is instanced fresh
@@ -47,8 +47,8 @@ public class FriendlyProjectile : MonoBehaviour
     }
 
     /// <summary>
-    /// The particle effect plays at the projectile's position before it is deactivated. The object
-    /// is disabled, not destroyed.
+    /// The particle effect plays at the projectile's position before it is destroyed; every shot
+    /// spawns a new projectile.
     /// </summary>
     public void DestroyProjectile()
     {
@@ -57,6 +57,6 @@ public class FriendlyProjectile : MonoBehaviour
             ParticleSystemManager.Play(particle, transform);
         }
 
-        gameObject.SetActive(false);
+        Destroy(gameObject);
     }
 }

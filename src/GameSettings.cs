@@ -145,7 +145,7 @@ public class GameSettings : MonoBehaviour, ILifeSaveSystem
     /// </summary>
     public void TutorialPrologueEnd(bool isPlayerDead)
     {
-        _gameStage = GameStage.FirstAct;
+        _gameStage = GameStage.TutorialPrologueEnd;
         isDeadInTutorial = isPlayerDead;
         SetNpcStageToVillage(VillagerType.InnKeeper, NPCStage.AfterTutorialPrologue);
         UpdateVillageQuestStageByVillagerType(VillagerType.InnKeeper, QuestMarkEnum.SideQuestComplete);

@@ -51,8 +51,8 @@ public class ItemPopupManager : MonoBehaviour
         }
             
         ItemPopupView p = Get();
-        // Moves a pooled view under this manager, and SetAsLastSibling puts the newest entry last.
-        p.transform.SetParent(transform, false);
+        // Keeps a pooled view under the container, and SetAsLastSibling puts the newest entry last.
+        p.transform.SetParent(container, false);
         p.transform.SetAsLastSibling();
         p.Activate(item, amount, entryLifetime);
         active.Add(item, p);

@@ -80,11 +80,12 @@ public class ObjectInstance : MonoBehaviour
     }
 
     /// <summary>
-    /// Entries marked as DontDestroyOnLoad keep their registration when disabled.
+    /// Entries marked as DontDestroyOnLoad keep their registration when disabled; a destroyed
+    /// duplicate leaves the original's entry alone.
     /// </summary>
     private void OnDisable()
     {
-        if (Instances.ContainsKey(objectInstanceType) && !Instances[objectInstanceType].isDontDestroyOnLoad)
+        if (Instances.ContainsKey(objectInstanceType) && Instances[objectInstanceType] == this && !isDontDestroyOnLoad)
         {
             Debug.Log("OnDestroy: " + gameObject.name);
             Instances.Remove(objectInstanceType);

@@ -148,6 +148,8 @@ public class PlayerAttack : MonoBehaviour
     {
         if (currentWeaponType == WeaponInventoryType.Empty) return;
         var doDamage = currentWeaponType == WeaponInventoryType.Primary ? primaryDoDamage : secondaryDoDamage;
+        // A slot cleared since the swing started has nothing to hit with.
+        if (doDamage == null) return;
         
         float percentDamageStat=0;
         switch (GetAttackTypeByCurrentWeapon())
@@ -177,8 +179,8 @@ public class PlayerAttack : MonoBehaviour
     {
         float attackSpeed = currentWeaponType switch
         {
-            WeaponInventoryType.Primary => primaryDoDamage.AttackSpeed,
-            WeaponInventoryType.Secondary => secondaryDoDamage.AttackSpeed,
+            WeaponInventoryType.Primary => primaryDoDamage ? primaryDoDamage.AttackSpeed : 1,
+            WeaponInventoryType.Secondary => secondaryDoDamage ? secondaryDoDamage.AttackSpeed : 1,
             _ => 1
         };
 

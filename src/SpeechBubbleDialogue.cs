@@ -17,12 +17,12 @@ public class SpeechBubbleDialogue : MonoBehaviour
     }
 
     /// <summary>
-    /// A new line stops the one still printing and restarts the text from empty.
+    /// A new line stops the one still printing or fading and restarts the text from empty.
     /// </summary>
     public void Talk(string text)
     {
         if(stepThroughDialogueCoroutine != null)
-            StopCoroutine(stepThroughDialogueCoroutine);
+            StopAllCoroutines();
         
         monologText.text = "";
         stepThroughDialogueCoroutine = StartCoroutine(StepThroughDialogue(text));

@@ -25,8 +25,6 @@ public class TimedStunBuff : TimedBuff
         if (isPlayer)
         {
             _playerInstance.PlayerStats.StunDebuff.Add(guid);
-            // The animation is turned off at the end of any stun, even if another stun entry is
-            // still in the list.
             _playerInstance.PlayerAnimator.StunAnimation(true);
         }
     }
@@ -40,7 +38,8 @@ public class TimedStunBuff : TimedBuff
         if (isPlayer)
         {
             _playerInstance.PlayerStats.StunDebuff.Remove(guid);
-            _playerInstance.PlayerAnimator.StunAnimation(false);
+            // The animation stays on while another stun entry is still in the list.
+            _playerInstance.PlayerAnimator.StunAnimation(_playerInstance.PlayerStats.StunDebuff.Count > 0);
         }
     }
 }

@@ -141,6 +141,21 @@ public class CombatTests
         Assert.Equal(expectedHits, hits);
     }
 
+    // J4 rule: a click with the selected slot's weapon gone does nothing and throws nothing.
+    [Fact]
+    public void Attack_WithTheSelectedWeaponGone_DoesNothing()
+    {
+        var hits = 0;
+        Start(build: () => World.Listen<int>(Dummy(new Vector2(1, 0)).gameObject, "onTakeExpEvent", _ => hits++));
+        Arm(Weapon(AttackType.Sword));
+        hero.PlayerAttack.RemoveDoDamageByWeaponInventoryType(WeaponInventoryType.Primary);
+        Aim(new Vector2(1, 0));
+        Host.PressMouse(0);
+        Run(0.9f);
+        Assert.Equal(0, hits);
+        Assert.DoesNotContain(Host.Logs, l => l.type == LogType.Exception);
+    }
+
     // J4 rule: a spell needs its mana; without it nothing is cast and nothing is spent.
     [Fact]
     public void Magic_WithoutEnoughMana_CastsNothing()

@@ -578,7 +578,7 @@ public class DialogueTests
         True(Vector2.Distance(captain.transform.position, hero.transform.position) <= 1f);
         Equal(new[] { "1. капитан" }, Choices);
         Key(K.Alpha1);
-        Equal((G.FirstAct, false), (gs.GameStage, gs.IsDeadInTutorial));
+        Equal((G.TutorialPrologueEnd, false), (gs.GameStage, gs.IsDeadInTutorial));
         foreach (var (v, st, m) in new (V, S, M?)[]
         {
             (V.InnKeeper, S.AfterTutorialPrologue, M.SideQuestComplete), (V.RoyalGuardHelper, S.RoyalGuardPrisonerFirst, null), (V.VillagerFemale, S.Nofing, null),

@@ -78,15 +78,33 @@ public class EnemyTests
         return ally;
     }
 
-    [Fact]
-    public void J9_EnemySeesChasesStrikesAndReturnsWhenAWallHidesTheHero()
+    [Theory]
+    [InlineData(360f)]
+    [InlineData(90f)]
+    public void J9_EnemySeesChasesStrikesAndReturnsWhenAWallHidesTheHero(float viewAngle)
     {
         var hero = Scene(new Vector2(2.5f, 0));
-        var enemy = Build(() => World.Enemy(Vector2.zero));
+        var enemy = Build(() => Host.Set(World.Enemy(Vector2.zero), "viewAngle", viewAngle));
         Assert.True(Host.RunUntil(() => Hp(hero) < 100, 600));
         Assert.InRange(Vector2.Distance(enemy.transform.position, hero.transform.position), 0f, 0.61f);
         Box((enemy.transform.position + hero.transform.position) / 2, new Vector2(0.05f, 2), "Obstacles");
         Assert.True(Host.RunUntil(() => enemy.transform.position.magnitude < 0.01f, 600));
+    }
+
+    // J9 rule: the walk animation stops where the agent halts, short of its destination by the stopping distance.
+    [Fact]
+    public void EnemyStopsWalkingWhereItsAgentHalts()
+    {
+        Scene(new Vector2(30, 0));
+        var enemy = Build(() => World.Enemy(Vector2.zero));
+        enemy.GetComponent<NavMeshAgent>().stoppingDistance = 0.5f;
+        Host.Frame();
+        enemy.GetComponent<EnemyMovement>().StartPosition = new Vector3(2, 0);
+        var animator = enemy.GetComponent<Animator>();
+        Assert.True(Host.RunUntil(() => animator.GetFloat("Walk") == 1f, 30));
+        Host.RunFrames(120);
+        Assert.InRange(enemy.transform.position.x, 1.45f, 1.55f);
+        Assert.Equal(0f, animator.GetFloat("Walk"));
     }
 
     [Fact]
@@ -162,8 +180,10 @@ public class EnemyTests
         Assert.True(Host.RunUntil(() => Vector2.Distance(hero.transform.position, camp.position) < 0.01f, 300));
     }
 
-    [Fact]
-    public void J27_DwarfBoss_DynamiteBombMinefieldFlightAndDefeat()
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(0.5f)]
+    public void J27_DwarfBoss_DynamiteBombMinefieldFlightAndDefeat(float stoppingDistance)
     {
         var hero = Scene(new Vector2(4, 0));
         var settings = GameSettings.Instance;
@@ -180,7 +200,7 @@ public class EnemyTests
             var animator = World.Add<Animator>(go);
             animator.AddState("Idle", 1f).loop = true;
             animator.AddState("Dead", 1f, "Dead");
-            World.Add<NavMeshAgent>(go).speed = 3f;
+            World.Add<NavMeshAgent>(go, ("stoppingDistance", stoppingDistance)).speed = 3f;
             World.Add<Unit>(go, ("healthPoint", 30f));
             World.Add<SpeechBubbleDialogue>(go);
             World.Add<BuffableEntity>(go);
@@ -282,6 +302,9 @@ public class EnemyTests
         var enemy = room.GetComponentInChildren<EnemyCore>();
         Host.RunFrames(60 * 20);
         Assert.True(Vector2.Distance(enemy.transform.position, canPatrol ? post : new Vector2(-2, 0)) < 0.01f);
+        // A dead enemy gives its point back at once.
+        enemy.Damage(1000, DamageTypeEnum.Physical, WeaponTypeEnum.Melee);
+        Assert.NotNull(PatrolPointsHolder.Instance.GetFreePositionGuid());
     }
 
     // Issue 10.5: the swing lands where it was aimed although the target hid behind a wall before the hit.
@@ -298,6 +321,17 @@ public class EnemyTests
         Assert.True(Fill(enemy) < 1f);
     }
 
+    // J25: a companion chases an enemy it sees instead of staying by its leader.
+    [Fact]
+    public void AllyWithALeaderChasesAVisibleEnemy()
+    {
+        var hero = Scene(new Vector2(-1, 0));
+        var ally = Build(() => Ally(Vector2.zero, true));
+        Host.Set(ally, "squadLeader", hero.transform);
+        var enemy = Build(() => World.Enemy(new Vector2(4, 0), hp: 100));
+        Assert.True(Host.RunUntil(() => Fill(enemy) < 1f, 600));
+    }
+
     // Issue 10.6: a slowing arrow's buff reaches the enemy's BuffableEntity and ends on time.
     [Fact]
     public void ArrowSlowBuffSlowsTheEnemyUntilItEnds()
@@ -311,8 +345,11 @@ public class EnemyTests
         arrow.GetComponent<CircleCollider2D>().isTrigger = true;
         World.Put<FriendlyProjectile>(arrow, ("buffs", new List<ScriptableBuff> { slow }));
         World.Asset<FriendlyRangeAttack>(("projectilePrefab", arrow.GetComponent<FriendlyProjectile>())).Damage(5, bow);
+        var shot = GameObject.Find("Arrow(Clone)");
         var agent = enemy.GetComponent<NavMeshAgent>();
         Assert.True(Host.RunUntil(() => agent.speed < 1.5f, 60));
+        Host.Frame();
+        Assert.True(shot == null);
         Assert.Equal(0.75f, agent.speed, 3);
         Assert.True(Host.RunUntil(() => agent.speed == 1.5f, 120));
     }

@@ -76,6 +76,7 @@ public class InventoryTests
         Assert.Equal(first.ToString(), bag[0].CountItem.text);
         Holds(bag[1], stacked ? null : herb, second);
         Assert.Equal(new[] { "Трава x5" }, ItemPopups());
+        Assert.Equal("container", World.Tree(ItemPopupManager.Instance.gameObject).Single(g => g.activeSelf && g.GetComponent<ItemPopupView>() != null).transform.parent.name);
     }
 
     [Fact]
@@ -221,10 +222,21 @@ public class InventoryTests
         Holds(armourSlot, plate, 0);
         Holds(bag[4], mail, 0);
         Assert.Equal(8, hero.PlayerStats.TotalArmor);
+        EventSystem.Drag(armourSlot.gameObject, armourSlot.gameObject);
+        Holds(armourSlot, plate, 0);
+        Assert.Equal(8, hero.PlayerStats.TotalArmor);
         EventSystem.Drag(armourSlot.gameObject, bag[0].gameObject);
         Holds(bag[0], plate, 0);
         Holds(armourSlot, null, 0);
         Assert.Equal((0, "0 "), (hero.PlayerStats.TotalArmor, Text(Hud(hero), "armor")));
+
+        // A drag dropped nowhere puts the stack back once; the slot emptied later stays empty.
+        EventSystem.Drag(bag[2].gameObject, new GameObject("Nowhere"));
+        Holds(bag[2], ore, 2);
+        inv.RemoveItem(ore, 2);
+        EventSystem.Drag(bag[2].gameObject, bag[5].gameObject);
+        Holds(bag[2], null, 0);
+        Holds(bag[5], null, 0);
     }
 
     [Fact]

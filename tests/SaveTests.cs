@@ -119,7 +119,7 @@ public class SaveTests
         Host.Quit();
         hero = Relaunch();
         gs = GameSettings.Instance;
-        Assert.Equal(GameStage.FirstAct, gs.GameStage);
+        Assert.Equal(GameStage.TutorialPrologueEnd, gs.GameStage);
         Assert.Equal(NPCStage.BlacksmithShowOrderTable, gs.GetActualNpcStage(VillagerType.Blacksmith));
         Assert.Equal(QuestMarkEnum.QuestEmpty, gs.GetVillageQuestStageByVillagerType(VillagerType.RoyalGuard).QuestMarkType);
         Assert.True(gs.IsVillagerActive(VillagerType.RoyalGuard));

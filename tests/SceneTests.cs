@@ -203,6 +203,20 @@ public class SceneTests
     }
 
     [Fact]
+    public void ObjectInstance_ADestroyedDuplicateLeavesTheFirstRegistered()
+    {
+        World.Reset();
+        GameObject first = null;
+        Host.Build(() =>
+        {
+            first = World.Add<ObjectInstance>(new GameObject("Cam1"), ("objectInstanceType", ObjectInstanceEnum.MainCamera)).gameObject;
+            World.Add<ObjectInstance>(new GameObject("Cam2"), ("objectInstanceType", ObjectInstanceEnum.MainCamera));
+        });
+        Host.Frame();
+        Assert.Same(first, ObjectInstance.GetByType(ObjectInstanceEnum.MainCamera).gameObject);
+    }
+
+    [Fact]
     public void ColumnPuzzle_ClickAndE_TurnLinkedColumns_MatchLocksAndOpensGate()
     {
         var cols = new ColumnPuzzle[3];

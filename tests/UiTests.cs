@@ -166,5 +166,13 @@ public class UiTests
         Assert.Equal(1f, fade.alpha);
         Host.RunFrames(80);
         Assert.Equal(0f, fade.alpha);
+
+        // A new line during the fade shows at full alpha.
+        bubble.Talk("Ещё");
+        Host.RunFrames(98);
+        Assert.True(fade.alpha < 1f);
+        bubble.Talk("Да");
+        Host.RunFrames(15);
+        Assert.Equal(("Да", 1f), (text.text, fade.alpha));
     }
 }

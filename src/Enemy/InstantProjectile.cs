@@ -5,7 +5,7 @@ namespace Enemy
 {
     /// <summary>
     /// Delayed area effect: after waitBeforeWork seconds it deals damage countTick times, delayTick
-    /// apart, then deactivates.
+    /// apart, then is destroyed.
     /// </summary>
     public class InstantProjectile : MonoBehaviour
     {
@@ -23,15 +23,15 @@ namespace Enemy
         private IEnumerator ApplyEffect()
         {
             yield return new WaitForSeconds(waitBeforeWork);
-            // With countTick zero no damage is dealt and the object deactivates right after the
+            // With countTick zero no damage is dealt and the object is destroyed right after the
             // initial wait.
             for (var i = 0; i < countTick; i++)
             {
                 doDamage.Damage(damage, gameObject.transform);
                 yield return new WaitForSeconds(delayTick);
             }
-            // Only deactivated, not destroyed, so each spawned instance stays in the scene.
-            gameObject.SetActive(false);
+            // Destroyed once done, since every use spawns a new instance.
+            Destroy(gameObject);
         }
     }
 }

@@ -26,6 +26,13 @@ namespace NewInventorySystem
                 // the dragged item so it can take the source slot.
                 draggableItem.InventoryItem.Remove();
 
+                // Armor dragged from an armor slot (this one included) loses its stats before it
+                // is worn again.
+                if (draggableItem.TryGetComponent<EquipmentArmorItem>(out _))
+                {
+                    PlayerInstance.Instance.PlayerStats.UpdateArmorStatMinus((ArmorItem)draggableItem.SavedInventoryItem);
+                }
+
                 if (inventoryItem.Item != null)
                 {
                     // Old armor stats are removed before the new ones are added, so they never

@@ -263,11 +263,11 @@ namespace Quests.BanditsQuest
         {
             while (isWarrior)
             {
-                // This only yields one frame and then runs the rest of the pass anyway; it does
-                // not skip it.
+                // Off the NavMesh or dead, the pass waits a frame and starts over.
                 if (!navMeshAgent.isOnNavMesh || isDead)
                 {
                     yield return null;
+                    continue;
                 }
                 
                 _enemyInSightRange = Physics2D.OverlapCircle(transform.position, viewRadius, targetMask);
@@ -311,9 +311,9 @@ namespace Quests.BanditsQuest
                     }
                 }
 
-                // Runs after combat too, so with CanMove true the leader-following destination
-                // overrides a chase set in the same pass.
-                if (CanMove)
+                // Only with no visible enemy, so the leader-following destination never overrides a
+                // chase or a halt set in the same pass.
+                if (CanMove && (!_enemyInSightRange || _target == null))
                 {
                     navMeshAgent.isStopped = false;
                     FollowLeader();

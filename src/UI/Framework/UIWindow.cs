@@ -43,6 +43,8 @@ namespace UI.Framework
                 c = null;
                 return;
             }
+            // A hidden window is inactive and could run no coroutine, so it is switched on first.
+            if (visiable) gameObject.SetActive(true);
             c = StartCoroutine(VisiableFade(visiable, dealy, doneAction));
         }
 

@@ -21,7 +21,7 @@ namespace UI.Village.Npc
         public bool IsNeedDestroyAfterChangeScene { get; set; }
 
         /// <summary>
-        /// Subscribed in Awake, so a subclass with its own Start (DwarfVillage) is covered too.
+        /// Subscribed in Awake, so a companion that its own Start hides at once is covered too.
         /// </summary>
         private void Awake()
         {

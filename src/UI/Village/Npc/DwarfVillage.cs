@@ -6,7 +6,7 @@ namespace UI.Village.Npc
     public class DwarfVillage : CompanionAbstract
     {
         public static DwarfVillage Instance;
-        void Start()
+        protected override void Start()
         {
             // Hidden only in the Village scene before the dwarf has appeared. In other scenes he
             // stays active.
@@ -20,6 +20,8 @@ namespace UI.Village.Npc
             {
                 Destroy(gameObject);
             }
+
+            base.Start();
         }
         
         /// <summary>
