@@ -24,7 +24,7 @@ public class EnemyMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Direction of the last move, zero until the enemy has somewhere to go.
+    /// Направление последнего движения; ноль, пока врагу некуда идти
     /// </summary>
     public Vector2 Direction => dir;
 
