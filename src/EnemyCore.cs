@@ -266,7 +266,7 @@ public class EnemyCore : MonoBehaviour, IDamage, ISpeedBuff
          return;
       }
       // Only melee hits play the hurt animation and delay the next attack by 0.15 seconds.
-      if ((int)weaponType == (int)WeaponTypeEnum.Melee)
+      if (weaponType == WeaponTypeEnum.Melee)
       {
          animator.SetTrigger(Hurt);
          _nextFire = Mathf.Max(_nextFire, Time.time) + 0.15f;
