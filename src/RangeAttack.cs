@@ -14,7 +14,7 @@ public class RangeAttack : DoDamage
     {
         var position = point.position;
         // If target equals point the direction is zero, so the shot neither turns nor moves.
-        Vector2 targetDir = ((Vector2) target - (Vector2) position).normalized;
+        Vector2 targetDir = (target - (Vector2) position).normalized;
         var spawnedProjectile = Instantiate(projectileEnemy, position, Quaternion.identity);
         spawnedProjectile.damage = damage;
         // Turns the projectile to face its flight, e.g. straight up gives 90 degrees.

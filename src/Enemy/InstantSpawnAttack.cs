@@ -13,7 +13,7 @@ namespace Enemy
         {
             if (!IsReadyAttack())
                 return;
-            Instantiate(effectPrefab, (Vector3)target,
+            Instantiate(effectPrefab, target,
                 Quaternion.identity);
             // Base call comes after spawning and is skipped when the attack is not ready.
             base.Ability(target);
