@@ -504,7 +504,7 @@ namespace Quests.BanditsQuest
             {
                 // Enemy projectiles always pass weapon type 0, and the debuff list is built only
                 // when the projectile carries one.
-                Damage(enemyProjectile.damage, enemyProjectile.damageType, 0,
+                Damage(enemyProjectile.damage, enemyProjectile.damageType, WeaponTypeEnum.Empty,
                     enemyProjectile.deBuff == null
                         ? null
                         : new List<TimedBuff>()
