@@ -57,8 +57,7 @@ namespace DamagePopup
             }
 
             // Returned inactive; the caller must call Setup, which activates it.
-            DamagePopup popup = popupPool.Dequeue();
-            return popup;
+            return popupPool.Dequeue();
         }
 
         /// <summary>
