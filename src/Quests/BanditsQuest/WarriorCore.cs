@@ -250,8 +250,7 @@ namespace Quests.BanditsQuest
             do
             {
                 yield return new WaitForSeconds(0.2f);
-                Vector2 randomPointInCircle = GetRandomPointInCircle(1f);
-                positionNearLeader = randomPointInCircle;
+                positionNearLeader = GetRandomPointInCircle(1f);
             } while (!navMeshAgent.Warp(positionNearLeader));
         }
 
