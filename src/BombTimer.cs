@@ -46,9 +46,8 @@ public class BombTimer : MonoBehaviour
         // Every collider in range is hit; there is no cap.
         var attackPlayers = Physics2D.OverlapCircleAll(transform.position, radiusAttack, targetMask);
 
-        var audioManager = AudioManager.Instance;
         // Sound is skipped when Instance is null.
-        audioManager?.PlaySound3D(Enum.SoundTypeEnum.BombExplode, transform.position);
+        AudioManager.Instance?.PlaySound3D(Enum.SoundTypeEnum.BombExplode, transform.position);
         
         foreach (Collider2D attackPlayer in attackPlayers)
         {
