@@ -28,10 +28,10 @@ public class TimedDamageOverTimeBuff : TimedBuff
     {
         // TickRate is set here rather than in the constructor, so ticks use the buff's rate only
         // after ApplyEffect runs.
-        var dMBuff = (ScriptableDamageOverTimeBuff) Buff;
-        TickRate = dMBuff.TickRate;
-        damage = dMBuff.DamagePerSeconds;
-        damageType = dMBuff.DamageType;
+        var damageOverTimeBuff = (ScriptableDamageOverTimeBuff) Buff;
+        TickRate = damageOverTimeBuff.TickRate;
+        damage = damageOverTimeBuff.DamagePerSeconds;
+        damageType = damageOverTimeBuff.DamageType;
     }
 
     protected override void ApplyTick()
