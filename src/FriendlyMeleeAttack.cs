@@ -36,9 +36,9 @@ public class FriendlyMeleeAttack : DoDamage
             }
             
             // Enemy projectiles inside the radius are destroyed, so a swing can stop shots.
-            if (enemy.TryGetComponent<ProjectileEnemy>(out var enemyComponent))
+            if (enemy.TryGetComponent<ProjectileEnemy>(out var enemyProjectile))
             {
-                enemyComponent.DestroyProjectile();
+                enemyProjectile.DestroyProjectile();
             }
         }
     }
