@@ -210,13 +210,12 @@ public class PlayerAttack : MonoBehaviour
     /// </summary>
     public AttackType GetAttackTypeByCurrentWeapon()
     {
-        var damageType = currentWeaponType switch
+        return currentWeaponType switch
         {
             WeaponInventoryType.Primary => primaryDoDamage ? primaryDoDamage.WeaponType : AttackType.Hand,
             WeaponInventoryType.Secondary => secondaryDoDamage ? secondaryDoDamage.WeaponType : AttackType.Hand,
             _ => AttackType.Hand
         };
-        return damageType;
     }
 
     public void UpdateDoDamageByWeaponInventoryType(WeaponInventoryType weaponInventoryType,
