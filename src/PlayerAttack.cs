@@ -95,8 +95,8 @@ public class PlayerAttack : MonoBehaviour
             // GetAttackSpeed returns seconds per attack, so its inverse is the animation speed
             // multiplier. For example, 0.5 s gives an animation 2x faster, so the clip fits inside
             // the cooldown.
-            var attackAnimationTime = 1 / GetAttackSpeed();
-            playerInstance.PlayerAnimator.SetAttackSpeed(attackAnimationTime);
+            var animationSpeed = 1 / GetAttackSpeed();
+            playerInstance.PlayerAnimator.SetAttackSpeed(animationSpeed);
             _nextFire = Time.time + GetAttackSpeed();
             playerInstance.PlayerMovement.IsAttack = true;
             AttackAnimation();
