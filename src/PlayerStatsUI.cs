@@ -322,9 +322,9 @@ public class PlayerStatsUI : MonoBehaviour
     /// </summary>
     private void ChangeStateButtons()
     {
-        foreach (Button t in skillPointButtons)
+        foreach (Button button in skillPointButtons)
         {
-            t.gameObject.SetActive(playerStats.FreeSkillPoints > 0);
+            button.gameObject.SetActive(playerStats.FreeSkillPoints > 0);
         }
     }
 }
