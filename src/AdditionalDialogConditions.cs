@@ -47,7 +47,6 @@ public class AdditionalDialogConditions : MonoBehaviour
     public DialogueObject GetDialogueByGameState(VillagerType villageType)
     {
         NPCStage npcStage = GameSettings.Instance.GetActualNpcStage(villageType);
-        GameStage gameStage = GameSettings.Instance.GameStage;
         switch (villageType)
         {
             case VillagerType.Bard: return BardDialogue(npcStage);
