@@ -43,8 +43,8 @@ public class DialogueFactory : MonoBehaviour
     {
         // Priority order is custom conditions first, then an NPC stage match, then a game stage
         // match or Default.
-        DialogueObject responcesDialogue = additionalDialogConditions != null ? additionalDialogConditions.GetDialogueByGameState(villagerType) : null;
-        if(responcesDialogue != null)  return responcesDialogue;
+        DialogueObject customDialogue = additionalDialogConditions != null ? additionalDialogConditions.GetDialogueByGameState(villagerType) : null;
+        if(customDialogue != null)  return customDialogue;
 
         DialogueObject stageDialogues = GetDialogueByStage(villagerType);
         if (stageDialogues != null)
