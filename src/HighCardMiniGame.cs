@@ -90,7 +90,7 @@ public class HighCardMiniGame : AbstractCasino
         }
     }
     
-    IEnumerator PlayerDice()
+    IEnumerator PlayerDrawCard()
     {
         dialogueText.text = LifeLocalization.GetTranslationText("Игрок тянет карту!");
         var playerCard = currentDeck[0];
@@ -107,7 +107,7 @@ public class HighCardMiniGame : AbstractCasino
     {
         if (state != Enum.BattleStateEnum.PlayerTurn)
             return;
-        StartCoroutine(PlayerDice());
+        StartCoroutine(PlayerDrawCard());
     }
 
     void EndBattle()
