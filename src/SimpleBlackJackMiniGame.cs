@@ -264,7 +264,7 @@ public class SimpleBlackJackMiniGame : AbstractCasino
     private float GetMultiplier(int score)
     {
         // Scores below 15 pay 0; only 19 and above return more than the stake.
-        float multiplier = score switch
+        return score switch
         {
             21 => 2f,
             20 => 1.45f,
@@ -275,7 +275,5 @@ public class SimpleBlackJackMiniGame : AbstractCasino
             15 => 0.25f,
             _ => 0f,
         };
-        
-        return multiplier;
     }
 }
