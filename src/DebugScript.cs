@@ -63,10 +63,10 @@ public class DebugScript : MonoBehaviour
         for (int i = 0; i < steps; i++)
         {
             Vector3 direction = Quaternion.Euler(0, 0, angleStep * i) * runAwayDirecction;
-            Vector3 targetPoint2 = transform.position + direction * range;
-            Debug.DrawRay(targetPoint2, Vector3.up, Color.red, 1f);
+            Vector3 candidatePoint = transform.position + direction * range;
+            Debug.DrawRay(candidatePoint, Vector3.up, Color.red, 1f);
             // The search radius equals range, so a hit can lie up to twice range from this object.
-            if (NavMesh.SamplePosition(targetPoint2, out var hit, range, 1 << NavMesh.GetAreaFromName("Walkable")))
+            if (NavMesh.SamplePosition(candidatePoint, out var hit, range, 1 << NavMesh.GetAreaFromName("Walkable")))
             {
                 return hit.position;
             }
