@@ -15,11 +15,11 @@ public class FxAudioSource : MonoBehaviour
     /// <summary>
     /// Copies distance falloff settings from a template source.
     /// </summary>
-    public void Init(AudioSource instance)
+    public void Init(AudioSource template)
     {
-        audioSource.minDistance = instance.minDistance;
-        audioSource.maxDistance = instance.maxDistance;
-        audioSource.rolloffMode = instance.rolloffMode;
+        audioSource.minDistance = template.minDistance;
+        audioSource.maxDistance = template.maxDistance;
+        audioSource.rolloffMode = template.rolloffMode;
     }
 
     /// <summary>
