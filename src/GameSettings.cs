@@ -498,11 +498,11 @@ public class GameSettings : MonoBehaviour, ILifeSaveSystem
     {
         // Only the first matching entry is updated. The event is raised in both branches, so
         // listeners refresh their markers whether the entry was updated or newly created.
-        foreach (var question in villagersQuestStage)
+        foreach (var quest in villagersQuestStage)
         {
-            if (question.VillagerType == villagerType)
+            if (quest.VillagerType == villagerType)
             {
-                question.QuestMarkType = questMarkEnum;
+                quest.QuestMarkType = questMarkEnum;
                 
                 onQuestUpdateEvent.Raise();
                 return;
