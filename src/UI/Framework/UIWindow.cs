@@ -30,22 +30,22 @@ namespace UI.Framework
             uiListenerDic = new Dictionary<string, UIListener>();
         }
 
-        private Coroutine c;
+        private Coroutine fadeCoroutine;
         public void SetVisiableFade(bool visiable, float dealy = 0, System.Action doneAction = null)
         {
             // A call made while a fade is still running stops it and snaps straight to the
             // requested state; only this call's doneAction runs, not the earlier one.
-            if (c != null)
+            if (fadeCoroutine != null)
             {
-                StopCoroutine(c);
+                StopCoroutine(fadeCoroutine);
                 SetVisiable(visiable);
                 doneAction?.Invoke();
-                c = null;
+                fadeCoroutine = null;
                 return;
             }
             // A hidden window is inactive and could run no coroutine, so it is switched on first.
             if (visiable) gameObject.SetActive(true);
-            c = StartCoroutine(VisiableFade(visiable, dealy, doneAction));
+            fadeCoroutine = StartCoroutine(VisiableFade(visiable, dealy, doneAction));
         }
 
         IEnumerator VisiableFade(bool visiable, float dealy = 0, System.Action doneAction = null)
@@ -69,15 +69,14 @@ namespace UI.Framework
             // here.
             SetVisiable(visiable);
             doneAction?.Invoke();
-            c = null;
+            fadeCoroutine = null;
 
         }
 
         public void SetVisiable(bool visiable)
         {
-            float a = visiable ? 1 : 0;
             // The getter fills canvasGroup, so it must run before the field is used below.
-            CanvasGroup.alpha = a;
+            CanvasGroup.alpha = visiable ? 1 : 0;
             canvasGroup.blocksRaycasts = visiable;
             gameObject.SetActive(visiable);
         }
